@@ -1,0 +1,110 @@
+using GameHelper;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Traffix
+{
+    public class GoalScreen : MonoBehaviour, IGameUI
+    {
+        [SerializeField]
+        private TextMeshProUGUI CountryName;
+        [SerializeField]
+        private TextMeshProUGUI Goal;
+        [SerializeField]
+        private float LineToCharRatio = 35;
+        [SerializeField]
+        private RectTransform Line;
+        [Header("Button")]
+        [SerializeField]
+        private Button chaosModeButton;
+        [SerializeField]
+        private TextMeshProUGUI chaosButtonText;
+        [SerializeField]
+        private TextMeshProUGUI normalButtonText;
+
+        private void Awake()
+        {
+            // Runs before Start so nothing in the level reacts while the goal screen is up.
+            GameManager.Singleton.Instance.ToggleInteractables(false);
+        }
+
+        private void Start()
+        {
+            InGameUIManager.Singleton.Instance.DeactivateUI();
+            // Blur is applied at once rather than tweened, so the level is hidden on the first
+            // frame.
+            InGameMenu.Singleton.Instance.ActivateBlur(true);
+            GameManager.Singleton.Instance.GameOnGoalScreen();
+            SoundManager.Singleton.Instance.OnGoalScreen();
+
+            CountryName.text = LocalizationManager.GetMessage(GameManager.Singleton.Instance.CurrentLevelData.Location);
+
+            // Line width grows with goal text length, e.g. 20 characters at ratio 35 gives an
+            // x-scale of 700. Goal text is still what Update has not yet set, so the length is
+            // from before the first Update.
+            Line.localScale = new Vector3(LineToCharRatio * Goal.text.Length, 1, 1);
+
+            // Chaos mode needs three or more stars on the current level.
+            chaosModeButton.interactable = GameManager.Singleton.Instance.GetStarForCurrentLevel() >= 3;
+
+            normalButtonText.text = LocalizationManager.GetMessage("NORMAL");
+            chaosButtonText.text = LocalizationManager.GetMessage("CHAOS");
+        }
+
+        private void Update()
+        {
+            // Rebuilt every frame, so a language change or a new CarNeeded shows without reopening
+            // the screen.
+            string value = LocalizationManager.GetMessage("goal1")
+                + " " +
+                GameManager.Singleton.Instance.CurrentLevelData.CarNeeded.ToString()
+                + " " +
+                LocalizationManager.GetMessage("goal2");
+
+            Goal.text = value;
+        }
+
+        public void StartGame()
+        {
+            SoundManager.Singleton.Instance.PlayUIForward();
+            GameManager.Singleton.Instance.ToggleInteractables(true);
+            GameManager.Singleton.Instance.GameStarted();
+            InGameMenu.Singleton.Instance.DeactivateBlur();
+            InGameUIManager.Singleton.Instance.ActivateUI();
+
+            // Screen hides itself; it is not reused after the game starts.
+            gameObject.SetActive(false);
+        }
+
+        public void StartRushMode()
+        {
+            // Locked button still answers taps by opening the chaos explanation instead of
+            // starting.
+            if (chaosModeButton.interactable)
+            {
+                GameManager.Singleton.Instance.ActivateChaosMode();
+
+                StartGame();
+            }
+            else
+            {
+                InGameMenu.Singleton.Instance.ShowChaosPage();
+            }
+
+            // Forward sound plays in both branches; on the unlocked path StartGame has already
+            // played it once.
+            SoundManager.Singleton.Instance.PlayUIForward();
+        }
+
+        #region IGame UI Inheritance
+        public void ActivateUI()
+        {
+        }
+
+        public void DeactivateUI()
+        {
+        }
+        #endregion
+    }
+}
