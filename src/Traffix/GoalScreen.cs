@@ -26,19 +26,19 @@ namespace Traffix
         private void Awake()
         {
             // Runs before Start so nothing in the level reacts while the goal screen is up.
-            GameManager.Singleton.Instance.ToggleInteractables(false);
+            GameManager.Instance.ToggleInteractables(false);
         }
 
         private void Start()
         {
-            InGameUIManager.Singleton.Instance.DeactivateUI();
+            InGameUIManager.Instance.DeactivateUI();
             // Blur is applied at once rather than tweened, so the level is hidden on the first
             // frame.
-            InGameMenu.Singleton.Instance.ActivateBlur(true);
-            GameManager.Singleton.Instance.GameOnGoalScreen();
-            SoundManager.Singleton.Instance.OnGoalScreen();
+            InGameMenu.Instance.ActivateBlur(true);
+            GameManager.Instance.GameOnGoalScreen();
+            SoundManager.Instance.OnGoalScreen();
 
-            CountryName.text = LocalizationManager.GetMessage(GameManager.Singleton.Instance.CurrentLevelData.Location);
+            CountryName.text = LocalizationManager.GetMessage(GameManager.Instance.CurrentLevelData.Location);
 
             // Line width grows with goal text length, e.g. 20 characters at ratio 35 gives an
             // x-scale of 700. Goal text is still what Update has not yet set, so the length is
@@ -46,7 +46,7 @@ namespace Traffix
             Line.localScale = new Vector3(LineToCharRatio * Goal.text.Length, 1, 1);
 
             // Chaos mode needs three or more stars on the current level.
-            chaosModeButton.interactable = GameManager.Singleton.Instance.GetStarForCurrentLevel() >= 3;
+            chaosModeButton.interactable = GameManager.Instance.GetStarForCurrentLevel() >= 3;
 
             normalButtonText.text = LocalizationManager.GetMessage("NORMAL");
             chaosButtonText.text = LocalizationManager.GetMessage("CHAOS");
@@ -58,7 +58,7 @@ namespace Traffix
             // the screen.
             string value = LocalizationManager.GetMessage("goal1")
                 + " " +
-                GameManager.Singleton.Instance.CurrentLevelData.CarNeeded.ToString()
+                GameManager.Instance.CurrentLevelData.CarNeeded.ToString()
                 + " " +
                 LocalizationManager.GetMessage("goal2");
 
@@ -67,11 +67,11 @@ namespace Traffix
 
         public void StartGame()
         {
-            SoundManager.Singleton.Instance.PlayUIForward();
-            GameManager.Singleton.Instance.ToggleInteractables(true);
-            GameManager.Singleton.Instance.GameStarted();
-            InGameMenu.Singleton.Instance.DeactivateBlur();
-            InGameUIManager.Singleton.Instance.ActivateUI();
+            SoundManager.Instance.PlayUIForward();
+            GameManager.Instance.ToggleInteractables(true);
+            GameManager.Instance.GameStarted();
+            InGameMenu.Instance.DeactivateBlur();
+            InGameUIManager.Instance.ActivateUI();
 
             // Screen hides itself; it is not reused after the game starts.
             gameObject.SetActive(false);
@@ -83,18 +83,18 @@ namespace Traffix
             // starting.
             if (chaosModeButton.interactable)
             {
-                GameManager.Singleton.Instance.ActivateChaosMode();
+                GameManager.Instance.ActivateChaosMode();
 
                 StartGame();
             }
             else
             {
-                InGameMenu.Singleton.Instance.ShowChaosPage();
+                InGameMenu.Instance.ShowChaosPage();
             }
 
             // Forward sound plays in both branches; on the unlocked path StartGame has already
             // played it once.
-            SoundManager.Singleton.Instance.PlayUIForward();
+            SoundManager.Instance.PlayUIForward();
         }
 
         #region IGame UI Inheritance

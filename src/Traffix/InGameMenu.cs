@@ -69,12 +69,12 @@ namespace Traffix
             if (val)
             {
                 // Pausing hides the HUD canvas and blurs at once; unpausing reverses both.
-                InGameUIManager.Singleton.Instance.DeactivateUI();
+                InGameUIManager.Instance.DeactivateUI();
                 ActivateBlur(true);
             }
             else
             {
-                InGameUIManager.Singleton.Instance.ActivateUI();
+                InGameUIManager.Instance.ActivateUI();
                 DeactivateBlur(true);
             }
 
@@ -120,7 +120,7 @@ namespace Traffix
 
         public void ShowGameCompletePage()
         {
-            SoundManager.Singleton.Instance.OnGameCompletePage();
+            SoundManager.Instance.OnGameCompletePage();
             GameComplete.gameObject.SetActive(true);
             GameComplete.SetUIColor(new Color(1, 1, 1, 0));
             GameComplete.FadeIn();
@@ -131,7 +131,7 @@ namespace Traffix
 
         public void HideGameCompletePage()
         {
-            GameManager.Singleton.Instance.LoadMainMenuAsynced();
+            GameManager.Instance.LoadMainMenuAsynced();
         }
 
         #region IGameUI

@@ -16,7 +16,7 @@ namespace Traffix
 
         private void Start()
         {
-            CityName.text = LocalizationManager.GetMessage(GameManager.Singleton.Instance.CurrentLevelData.Location);
+            CityName.text = LocalizationManager.GetMessage(GameManager.Instance.CurrentLevelData.Location);
 
             // Bar starts empty each level; later changes come from ChangeScoreFillAmount.
             ProgressBar.GetComponent<Image>().fillAmount = 0;
@@ -56,17 +56,17 @@ namespace Traffix
             // Game is told once, at the moment the last diamond is crossed.
             if (_currentCrossIndex == _diamonds.Length)
             {
-                GameManager.Singleton.Instance.AllDiamondCrossed();
+                GameManager.Instance.AllDiamondCrossed();
             }
         }
 
         public void OnPauseClick()
         {
             // Pause taps are ignored outside an active level, for example on the goal screen.
-            if (!GameManager.Singleton.Instance.LevelActive) return;
+            if (!GameManager.Instance.LevelActive) return;
 
-            GameManager.Singleton.Instance.TogglePauseGame();
-            SoundManager.Singleton.Instance.PlayUIForward();
+            GameManager.Instance.TogglePauseGame();
+            SoundManager.Instance.PlayUIForward();
         }
 
         #region IGameUI

@@ -23,6 +23,7 @@ namespace Traffix.MainMenu
 
 		private void Awake()
 		{
+			GameManager.LoadData(Social.Active.localUser.authenticated);
 			// Overwritten on every Awake, so the newest menu wins.
 			Instance = this;
 			Singleton<SoundManager>.Instance.OnMainMenuStart();
@@ -31,7 +32,6 @@ namespace Traffix.MainMenu
 		bool _exit;
 		void Start()
 		{
-			GameManager.LoadData();
 			if (Singleton<ScreenFader>.Instance == null)
 				Instantiate(ScreenFaderPrefab);
 			SoundBtn.interactable = !SoundManager.Muted;

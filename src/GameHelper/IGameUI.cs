@@ -1,0 +1,8 @@
+namespace GameHelper
+{
+    public interface IGameUI
+    {
+        void ActivateUI();
+        void DeactivateUI();
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameHelper.Sound
+{
+    public enum GameSoundType
+    {
+        Music,
+        SFX
+    }
+}

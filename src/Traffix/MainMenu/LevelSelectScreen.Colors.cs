@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Traffix.MainMenu
+{
+	public partial class LevelSelectScreen
+	{
+		[SerializeField] private Color DullLevelButton;
+		[SerializeField] private Color BrightLevelButton;
+	}
+}

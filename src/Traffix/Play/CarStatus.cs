@@ -1,0 +1,6 @@
+public enum CarStatus
+{
+    Normal,
+    VIP,
+    Damaged
+}
