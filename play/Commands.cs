@@ -90,9 +90,9 @@ namespace Play
             var lines = new System.Collections.Generic.List<string> { $"scene {UnityEngine.SceneManagement.SceneManager.GetActiveScene().name}" };
             foreach (var g in UnityEngine.Object.FindObjectsOfType<Graphic>().Where(g => g.enabled && g.color.a > 0.05f && Visible(g)))
                 if (g is TMP_Text text)
-                    lines.Add($"text {g.name}: {text.text}");
+                    lines.Add($"text {g.name}: {text.text}{Alpha(g.color)}");
                 else if (g is Image image && g.GetComponent<Button>() == null)
-                    lines.Add($"image {g.name}{(image.fillAmount < 1 ? $" fill {image.fillAmount:F2}" : "")}{Alpha(g.color)}{Animation(g.GetComponent<Animator>())}");
+                    lines.Add($"image {g.name}{(image.sprite ? " " + image.sprite.name : "")}{(image.fillAmount < 1 ? $" fill {image.fillAmount:F2}" : "")}{Alpha(g.color)}{Animation(g.GetComponent<Animator>())}");
             foreach (var b in UnityEngine.Object.FindObjectsOfType<Button>().Where(Clickable))
                 lines.Add($"button {b.name}");
             foreach (var r in UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.enabled && r.color.a > 0.05f))
