@@ -17,7 +17,6 @@ namespace Game.Tests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         static object Get(object o, string f) => o.GetType().GetField(f, Any).GetValue(o);
-        static void Set(object o, string f, object v) => o.GetType().GetField(f, Any).SetValue(o, v);
 
         class Item { public int Id; }
 

@@ -7,7 +7,8 @@ namespace CloudOnce
 {
     public static class Cloud
     {
-        public static event Action<bool> OnCloudLoadComplete;
+        /// <summary>Never raised: nothing is ever loaded from the cloud.</summary>
+        public static event Action<bool> OnCloudLoadComplete { add { } remove { } }
 
         public static void SignIn(bool autoCloudLoad = true, UnityAction<bool> callback = null)
         {
