@@ -33,18 +33,13 @@ namespace UnityEngine
         public bool mute, loop;
         /// <summary>What it last played.</summary>
         public AudioClip played;
-        public bool isPlaying { get; private set; }
-        public void Play() { played = clip; isPlaying = true; }
+        public void Play() => played = clip;
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) => played = oneShot;
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = true;
     }
 
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
         internal Vector2 center => (Vector2)transform.position + offset;
         internal virtual bool Touches(Vector2 point, float radius) => false;
     }

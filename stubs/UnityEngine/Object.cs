@@ -105,12 +105,6 @@ namespace UnityEngine
             Walk(transform);
             return list.ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-                if (t.GetComponent<T>() is T found && found != null) return found;
-            return default(T);
-        }
 
         public void SetActive(bool value)
         {
@@ -134,8 +128,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public bool CompareTag(string t) => tag == t;
     }
 
     public class Behaviour : Component
@@ -152,13 +144,11 @@ namespace UnityEngine
                     Engine.SendEnable(this, value);
             }
         }
-        public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => Engine.routines.Remove(routine);
         public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
     }
 
@@ -181,9 +171,6 @@ namespace UnityEngine
             get => _parent == null ? localRotation : _parent.rotation * localRotation;
             set => localRotation = _parent == null ? value : Quaternion.Euler(0, 0, value.eulerAngles.z - _parent.rotation.eulerAngles.z);
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Transform parent { get => _parent; set => SetParent(value); }
         public void SetParent(Transform p, bool worldPositionStays = true)

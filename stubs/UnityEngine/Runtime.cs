@@ -97,7 +97,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value.ToString());
         public static void SetFloat(string key, float value) => Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value);
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
         public static void Save()
         {
             if (file != null) File.WriteAllLines(file, values.Select(p => p.Key + "\t" + p.Value));
@@ -167,10 +166,7 @@ namespace UnityEngine
         public void SetFloat(string property, float value) => floats[property] = value;
     }
 
-    public class Renderer : Behaviour
-    {
-        public int sortingOrder;
-    }
+    public class Renderer : Behaviour { }
 
     public class SpriteRenderer : Renderer
     {
@@ -189,7 +185,6 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
@@ -213,7 +208,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke()
         {
             foreach (var l in listeners.ToList()) l();
