@@ -10,6 +10,7 @@ using Traffix.SavedData;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play.Scenes;
 
 namespace Game.Tests
 {

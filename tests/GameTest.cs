@@ -43,13 +43,6 @@ namespace Game.Tests
         protected static T Find<T>(string name = null) where T : UnityEngine.Object
             => UnityEngine.Object.FindObjectsOfType<T>().First(o => name == null || o.name == name);
 
-        /// <summary>Sets a serialized field, private ones too.</summary>
-        protected static void Set(object target, string field, object value)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-                t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)?.SetValue(target, value);
-        }
-
         public void Dispose()
         {
             Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
