@@ -113,12 +113,12 @@ namespace Game.Tests
             Assert.InRange(image.color.a, 0.4f, 0.6f);
             Assert.Equal(0, done);
             Engine.Run(0.6f);
-            Assert.InRange(image.color.a, 0.95f, 1f);
+            Assert.Equal(1f, image.color.a);
             Assert.Equal(1, done);
 
             ScreenFader.StartFade(ScreenFader.FadeType.FadeOut, 1f);
             Engine.Run(1.1f);
-            Assert.InRange(image.color.a, 0f, 0.05f);
+            Assert.Equal(Color.clear, image.color);
             Assert.Equal(1, done);
 
             fader.ChangeFadeImage(0);

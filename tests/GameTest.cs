@@ -40,6 +40,14 @@ namespace Game.Tests
 
         protected string Show() => Commands.Show();
 
+        protected static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+        /// <summary>Saves the given stars for the first levels, as a finished run would.</summary>
+        protected static void SaveStars(int[] stars)
+        {
+            for (int i = 0; i < stars.Length; i++) PlayerPrefs.SetInt("Level" + i, stars[i] + 1);
+        }
+
         protected static T Find<T>(string name = null) where T : UnityEngine.Object
             => UnityEngine.Object.FindObjectsOfType<T>().First(o => name == null || o.name == name);
 

@@ -3,7 +3,6 @@ using Traffix;
 using Traffix.MainMenu;
 using Traffix.SavedData;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -11,14 +10,13 @@ namespace Game.Tests
     /// <summary>The levels: goal screen, cars, light, crashes, the end screen and pause, driven as play/ drives them.</summary>
     public class LevelTests : GameTest
     {
-        static string Scene => SceneManager.GetActiveScene().name;
         static GameManager Manager => GameManager.Instance;
         static Cars[] CarsOn(string path) => Object.FindObjectsOfType<Cars>().Where(c => c.CurrentPath.name == path).ToArray();
 
         /// <summary>Loads a build scene with the given stars saved for the first levels, and starts it from its goal screen.</summary>
         void Level(int scene, bool start = true, params int[] stars)
         {
-            for (int i = 0; i < stars.Length; i++) PlayerPrefs.SetInt("Level" + i, stars[i] + 1);
+            SaveStars(stars);
             Engine.LoadScene(scene);
             Do("wait 0.1");
             if (start) Do("click Normal", "wait 0.5");
@@ -50,9 +48,9 @@ namespace Game.Tests
             Assert.Contains("text Country: Paris", show);
             Assert.Contains("text Goal: Safely guide 5 cars to their destination.", show);
             Assert.False(Manager.LevelActive);
-            Do("click Chaos", "wait 0.6");
-            Assert.Contains("text Chaos Title: Chaos Mode", Show());
-            Do("click Close", "wait 1.1");
+            Do("click Chaos", "wait 0.25");
+            Assert.Contains("text Chaos Title: Chaos Mode alpha 0.", Show());
+            Do("wait 0.35", "click Close", "wait 1.1");
             Assert.DoesNotContain("Chaos Page", Show());
             Assert.False(Manager.ChaosMode);
             Do("click Normal");
@@ -163,7 +161,7 @@ namespace Game.Tests
             FinishCleanly();
             Do("click Play Next", "wait 1.1");
             Assert.Equal("2", Scene);
-            Assert.Contains("text Game Complete", Show().Replace("image Game Complete", "text Game Complete"));
+            Assert.Contains("image Game Complete", Show());
             Do("click Continue", "wait 2");
             Assert.Equal("MainMenu", Scene);
             Assert.DoesNotContain("Play Level", Show());
@@ -245,7 +243,7 @@ namespace Game.Tests
             var car = Find<Path>("Path B").CreateCar();
             for (int i = 0; i < 5; i++) Manager.OnCarFinish(car);
             Do("wait 2.1");
-            Assert.Contains($"text End Title: {title}", Show().Replace("\r", "") + "", System.StringComparison.Ordinal);
+            Assert.Contains($"text End Title: {title}", Show(), System.StringComparison.Ordinal);
             Assert.Equal(saved, GameProgress.StarsReceived[1]);
         }
     }

@@ -4,7 +4,6 @@ using Traffix;
 using Traffix.MainMenu;
 using Traffix.SavedData;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Play.Scenes;
@@ -14,12 +13,10 @@ namespace Game.Tests
     /// <summary>The start, the main menu, the level list and the languages, driven as play/ drives them.</summary>
     public class MenuTests : GameTest
     {
-        static string Scene => SceneManager.GetActiveScene().name;
-
         /// <summary>Starts at the main menu, with the given stars saved for the first levels.</summary>
         void MainMenu(params int[] unlockedStars)
         {
-            for (int i = 0; i < unlockedStars.Length; i++) PlayerPrefs.SetInt("Level" + i, unlockedStars[i] + 1);
+            SaveStars(unlockedStars);
             Engine.LoadScene(1);
             Do("wait 0.1");
             Assert.Equal("MainMenu", Scene);
@@ -134,7 +131,9 @@ namespace Game.Tests
             Do("click Play", "wait 3", "click Languages");
             var names = Show();
             Assert.Contains("text City: Français", names);
-            Assert.Equal(LocalizationManager.validLanguages.Count, Object.FindObjectsOfType<LevelButton>().Count(b => b.name.StartsWith("Language")));
+            var languages = Object.FindObjectsOfType<LevelButton>().Where(b => b.name.StartsWith("Language")).ToArray();
+            Assert.Equal(LocalizationManager.validLanguages.Count, languages.Length);
+            Assert.All(languages, b => Assert.Empty(b.GetComponentsInChildren<Image>()));
             Do("scroll Language Scroller 5", "click Save", "wait 0.1");
             Assert.Equal("fr", PlayerPrefs.GetString("Language"));
             Do("click Play", "wait 3");

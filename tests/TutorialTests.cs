@@ -2,7 +2,6 @@ using System.Linq;
 using Traffix;
 using Traffix.SavedData;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -14,7 +13,7 @@ namespace Game.Tests
         {
             Engine.LoadScene(1);
             Do("wait 0.1", "click Play", "wait 1.2");
-            Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
+            Assert.Equal("Tutorial", Scene);
             Assert.False(GameManager.Instance.CanFail);
             Assert.True(GameProgress.LevelUnlocked(0) && GameProgress.LevelUnlocked(1));
 
@@ -45,7 +44,7 @@ namespace Game.Tests
             Do("tap Light", "wait 30");
             Assert.Contains("text End Title: Completed!", Show());
             Do("click Play Next", "wait 2");
-            Assert.Equal("1", SceneManager.GetActiveScene().name);
+            Assert.Equal("1", Scene);
         }
     }
 }

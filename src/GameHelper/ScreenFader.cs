@@ -64,6 +64,7 @@ namespace GameHelper
                 t += Time.deltaTime / duration;
                 yield return new WaitForEndOfFrame();
             }
+            fader.color = to;
             IsFading = false;
             // The callback is static and shared by every fade. It is cleared after one call, so it
             // fires once.

@@ -9,7 +9,7 @@ namespace Pixelplacement
 {
     public static class Tween
     {
-        public enum LoopType { None, Loop, PingPong }
+        public enum LoopType { None }
 
         static readonly Dictionary<(object, string), object> running = new Dictionary<(object, string), object>();
 

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Animator, AudioSource, 2D colliders and Physics2D overlap tests, and layers:
+// Stand-in for Unity's Animator, AudioSource, 2D colliders and Physics2D overlap tests, layers and
+// UnityEngine.SceneManagement:
 // state kept so a frame can be read back in text; no drawing, sound or physics engine.
 using System.Collections.Generic;
 using System.Linq;
@@ -20,9 +21,7 @@ namespace UnityEngine
             return hash;
         }
         public void Play(int stateHash) { state = names[stateHash]; triggers.Clear(); }
-        public void Play(string stateName) => Play(StringToHash(stateName));
         public void SetTrigger(int id) => triggers.Add(names[id]);
-        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void StopPlayback() { }
     }
 
@@ -30,17 +29,14 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool mute, loop;
-        /// <summary>What it last played.</summary>
-        public AudioClip played;
-        public void Play() => played = clip;
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) => played = oneShot;
+        public bool mute;
+        public void Play() { }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
     }
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
-        internal Vector2 center => (Vector2)transform.position + offset;
+        internal Vector2 center => transform.position;
         internal virtual bool Touches(Vector2 point, float radius) => false;
     }
 
@@ -67,8 +63,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics2D
@@ -77,7 +71,7 @@ namespace UnityEngine
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
             => Object.FindObjectsOfType<Collider2D>()
                 .Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.Touches(origin, radius))
-                .Select(c => new RaycastHit2D { collider = c, point = origin }).ToArray();
+                .Select(c => new RaycastHit2D { collider = c }).ToArray();
     }
 
     public struct LayerMask
@@ -105,7 +99,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene { name = Engine.scenes[Engine.activeScene].name, buildIndex = Engine.activeScene };
         /// <summary>Loads at the start of the next frame.</summary>
         public static void LoadScene(string name) => Engine.pendingScene = Engine.scenes.FindIndex(s => s.name == name);
-        public static void LoadScene(int index) => Engine.pendingScene = index;
         /// <summary>Reaches progress 0.9 over the next frames, then loads at the first frame that allows activation.</summary>
         public static AsyncOperation LoadSceneAsync(int index)
         {

@@ -1,5 +1,5 @@
 // Stand-in for Unity's runtime services: Time, Input, Screen, Camera, Debug, Application, PlayerPrefs,
-// Resources, Social, attributes and the named blank assets (Sprite, AudioClip, Material, ...).
+// Resources, Social, attributes, the named blank assets (Sprite, AudioClip, Material, ...) and UnityEngine.Events.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,12 +14,11 @@ namespace UnityEngine
         public static float deltaTime => unscaledDeltaTime * timeScale;
         public static float unscaledDeltaTime => 1f / 60f;
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static int frameCount { get; internal set; }
-        internal static void Reset() { timeScale = 1f; time = unscaledTime = 0; frameCount = 0; }
+        internal static void Reset() { timeScale = 1f; time = 0; frameCount = 0; }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
@@ -47,7 +46,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled);
         float UnitsPerPixel => 2 * orthographicSize / Screen.height;
@@ -91,11 +89,8 @@ namespace UnityEngine
         }
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0)
-            => values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value.ToString());
-        public static void SetFloat(string key, float value) => Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value);
         public static void Save()
         {

@@ -24,8 +24,6 @@ namespace Traffix.Tutorial
 
         public float TextFadeDuration = 0.5f;
 
-        private ITutorialState _state;
-
         /// <summary>
         /// White with no alpha, so fading in changes alpha only.
         /// </summary>
@@ -75,8 +73,7 @@ namespace Traffix.Tutorial
 
         public void SetState(ITutorialState state)
         {
-            _state = state;
-            _state.Init();
+            state.Init();
         }
 
         public void ReturnLevelToNormal()
