@@ -28,8 +28,8 @@ public class LocalizationManager : MonoBehaviour
 
         private Dictionary<string, string> ParseFile(TextAsset localizationFile)
         {
-            // Lines are split on Environment.NewLine, and empty lines are dropped.
-            string[] lines = localizationFile.text.Split(new string[] { System.Environment.NewLine }, System.StringSplitOptions.RemoveEmptyEntries);
+            // Lines end in \r\n or \n, whatever the platform, and empty lines are dropped.
+            string[] lines = localizationFile.text.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
             Dictionary<string, string> returnValue = new Dictionary<string, string>();
             foreach (string line in lines)
             {
@@ -80,15 +80,18 @@ public class LocalizationManager : MonoBehaviour
         idiomsData = new Dictionary<string, IdiomData>();
         foreach (string l in validLanguages)
         {
-            TextAsset file = (TextAsset)(Resources.Load("Localization\\" + l, typeof(TextAsset)));
+            TextAsset file = (TextAsset)(Resources.Load("Localization/" + l, typeof(TextAsset)));
             if (file != null)
             {
                 idiomsData.Add(l, new IdiomData(l, file));
             }
         }
-        // Runs on the first GetMessage and sets userLanguage to "en", overwriting any value set
+        // Runs on the first GetMessage and sets userLanguage to "en" unless a language was set
         // earlier.
-        userLanguage = defaultLanguage;
+        if (string.IsNullOrEmpty(userLanguage))
+        {
+            userLanguage = defaultLanguage;
+        }
         initialized = true;
     }
 

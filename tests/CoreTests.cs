@@ -22,8 +22,11 @@ namespace Game.Tests
         class Item { public int Id; }
 
         [Fact]
-        public void LocalizationFindsCodesIgnoringCaseAndSpaces()
+        public void LocalizationFindsCodesIgnoringCaseAndSpaces_InALanguageSetBeforeTheFirstLookup()
         {
+            LocalizationManager.userLanguage = "fr";
+            Assert.Equal("Jouer", LocalizationManager.GetMessage("play"));
+            LocalizationManager.userLanguage = "en";
             Assert.Equal("Play Again", LocalizationManager.GetMessage("PLAY AGAIN"));
             Assert.Equal("Play Again", LocalizationManager.GetMessage("playagain"));
             Assert.Equal("?", LocalizationManager.GetMessage("no such code"));
@@ -120,6 +123,12 @@ namespace Game.Tests
             Engine.Run(1.1f);
             Assert.Equal(Color.clear, image.color);
             Assert.Equal(1, done);
+
+            // A callback that starts another fade keeps that fade's own callback.
+            ScreenFader.StartFade(ScreenFader.FadeType.FadeIn, 0.5f, () => ScreenFader.StartFade(ScreenFader.FadeType.FadeOut, 0.5f, () => done++));
+            Engine.Run(1.2f);
+            Assert.Equal(Color.clear, image.color);
+            Assert.Equal(2, done);
 
             fader.ChangeFadeImage(0);
             Assert.Same(first, image.sprite);

@@ -47,6 +47,7 @@ namespace Game.Tests
             var show = Show();
             Assert.Contains("text Country: Paris", show);
             Assert.Contains("text Goal: Safely guide 5 cars to their destination.", show);
+            Assert.Equal(35 * "Safely guide 5 cars to their destination.".Length, Find<Transform>("Line").localScale.x);
             Assert.False(Manager.LevelActive);
             Do("click Chaos", "wait 0.25");
             Assert.Contains("text Chaos Title: Chaos Mode alpha 0.", Show());
@@ -137,6 +138,8 @@ namespace Game.Tests
             Assert.Equal(LevelState.Stars0, GameProgress.StarsReceived[2]);
 
             Level(3);
+            // An end screen without a localized Play Next button still shows its result.
+            Play.Scenes.Set(Find<LevelEndScreen>(), "playNextLocalizedButton", null);
             FinishCleanly();
             Assert.Contains("image Star 3 [StarSuccess]", Show());
             Assert.Contains("text Chaos Unlocked Text: Chaos Mode unlocked!", Show());

@@ -66,12 +66,13 @@ namespace GameHelper
             }
             fader.color = to;
             IsFading = false;
-            // The callback is static and shared by every fade. It is cleared after one call, so it
-            // fires once.
+            // The callback is static and shared by every fade. It is cleared before its call, so it
+            // fires once and a fade it starts keeps its own callback.
             if (OnCompleted != null)
             {
-                OnCompleted();
+                Action onCompleted = OnCompleted;
                 OnCompleted = null;
+                onCompleted();
             }
 
         }

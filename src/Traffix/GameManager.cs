@@ -82,7 +82,7 @@ namespace Traffix
                 // the star count reads CurrentScore.
                 value = Mathf.Clamp(value, 0, MaxPoints);
 
-                if (Singleton<InGameMenu>.Instance)
+                if (Singleton<InGameUIManager>.Instance)
                 {
                     Singleton<InGameUIManager>.Instance.ChangeScoreFillAmount((float)value / (float)MaxPoints);
                 }
@@ -196,7 +196,7 @@ namespace Traffix
             }
         }
 
-        void Cloud_OnCloudLoadComplete(bool success)
+        static void Cloud_OnCloudLoadComplete(bool success)
         {
             if (success)
             {
@@ -730,7 +730,10 @@ namespace Traffix
         public void LoadLevelSelectAsynced(bool selectCurrentLevel)
         {
             LoadAsynced(LoadLevelSelect(), 1);
-            MainMenu.LevelSelectScreen.SelectLevel(SceneLoader.CurrentSceneIndex);
+            if (selectCurrentLevel)
+            {
+                MainMenu.LevelSelectScreen.SelectLevel(SceneLoader.CurrentSceneIndex);
+            }
         }
 
         public static void LoadLevelAsynced(int levelIndex)

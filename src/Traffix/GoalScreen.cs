@@ -40,11 +40,6 @@ namespace Traffix
 
             CountryName.text = LocalizationManager.GetMessage(GameManager.Instance.CurrentLevelData.Location);
 
-            // Line width grows with goal text length, e.g. 20 characters at ratio 35 gives an
-            // x-scale of 700. Goal text is still what Update has not yet set, so the length is
-            // from before the first Update.
-            Line.localScale = new Vector3(LineToCharRatio * Goal.text.Length, 1, 1);
-
             // Chaos mode needs three or more stars on the current level.
             chaosModeButton.interactable = GameManager.Instance.GetStarForCurrentLevel() >= 3;
 
@@ -63,6 +58,10 @@ namespace Traffix
                 LocalizationManager.GetMessage("goal2");
 
             Goal.text = value;
+
+            // Line width grows with goal text length, e.g. 20 characters at ratio 35 gives an
+            // x-scale of 700.
+            Line.localScale = new Vector3(LineToCharRatio * Goal.text.Length, 1, 1);
         }
 
         public void StartGame()
@@ -90,11 +89,9 @@ namespace Traffix
             else
             {
                 InGameMenu.Instance.ShowChaosPage();
+                // On the unlocked path StartGame plays the forward sound.
+                SoundManager.Instance.PlayUIForward();
             }
-
-            // Forward sound plays in both branches; on the unlocked path StartGame has already
-            // played it once.
-            SoundManager.Instance.PlayUIForward();
         }
 
         #region IGame UI Inheritance

@@ -251,7 +251,12 @@ namespace Traffix
 
             if (playAgainLocalizedButton != null)
             {
-                playAgainLocalizedButton.negativeSpace = playNextLocalizedButton.negativeSpace = negativeSpaceColor;
+                playAgainLocalizedButton.negativeSpace = negativeSpaceColor;
+            }
+
+            if (playNextLocalizedButton != null)
+            {
+                playNextLocalizedButton.negativeSpace = negativeSpaceColor;
             }
 
             if (playAgainLocalizedButton != null)

@@ -173,7 +173,7 @@ namespace Traffix.MainMenu
 			LevelButton.Bright = BrightLevelButton;
 
 			VisibleOnStart = ToShowUI == null ? VisibleOnStart : ToShowUI.Value;
-			Visible = VisibleOnStart;
+			Visible = false;
 			if (VisibleOnStart == false)
 				Hide();
 			else
