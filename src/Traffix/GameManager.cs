@@ -84,7 +84,7 @@ namespace Traffix
 
                 if (Singleton<InGameUIManager>.Instance)
                 {
-                    Singleton<InGameUIManager>.Instance.ChangeScoreFillAmount((float)value / (float)MaxPoints);
+                    Singleton<InGameUIManager>.Instance.ChangeScoreFillAmount((float)value / MaxPoints);
                 }
 
                 _currentScore = value;

@@ -51,13 +51,11 @@ namespace Traffix
         {
             // Rebuilt every frame, so a language change or a new CarNeeded shows without reopening
             // the screen.
-            string value = LocalizationManager.GetMessage("goal1")
+            Goal.text = LocalizationManager.GetMessage("goal1")
                 + " " +
                 GameManager.Instance.CurrentLevelData.CarNeeded.ToString()
                 + " " +
                 LocalizationManager.GetMessage("goal2");
-
-            Goal.text = value;
 
             // Line width grows with goal text length, e.g. 20 characters at ratio 35 gives an
             // x-scale of 700.

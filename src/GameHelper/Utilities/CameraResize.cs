@@ -10,7 +10,7 @@ namespace GameHelper.Utilities
         private void Start()
         {
             // determine the game window's current aspect ratio
-            float windowAspect = (float)Screen.width / (float)Screen.height;
+            float windowAspect = (float)Screen.width / Screen.height;
 
             // current viewport height should be scaled by this amount
             float scaleheight = windowAspect / targetAspect;

@@ -97,7 +97,7 @@ namespace Traffix.MainMenu
         {
             // Lock image for locked levels, star image otherwise, matching what ChangeLevelState
             // shows.
-            return new MaskableGraphic[] { CityNameText, CurrentLevelState == LevelState.notUnlocked ? (MaskableGraphic)LockedImageComponent : StarImageComponent };
+            return new MaskableGraphic[] { CityNameText, CurrentLevelState == LevelState.notUnlocked ? LockedImageComponent : StarImageComponent };
         }
 
         int StateToStarIndex()
