@@ -435,12 +435,12 @@ namespace Traffix
 
             // Worked out before the chaos bonus of 3 is added, so it compares plain stars only.
             // Chaos results are saved as 3 to 6.
-            bool pb = starCount == 3 && GetStarForCurrentLevel() < 3;
+            bool chaosUnlocked = starCount == 3 && GetStarForCurrentLevel() < 3;
 
             starCount += ChaosMode ? 3 : 0;
 
             Singleton<InGameUIManager>.Instance.DeactivateUI();
-            var info = new EndGameInfo(CurrentScore, MaxPoints, _angry, _collision, _vipCrashed, pb);
+            var info = new EndGameInfo(CurrentScore, MaxPoints, _angry, _collision, _vipCrashed, chaosUnlocked);
             Singleton<InGameMenu>.Instance.ShowEndScreen(info);
 
             DeactivateAllTrafficLights();
@@ -498,13 +498,13 @@ namespace Traffix
         public void TogglePauseGame()
         {
             // Decides from Time.timeScale, not GamePaused. LoadAsynced sets timeScale back to 1.
-            bool v = Time.timeScale > 0;
+            bool pause = Time.timeScale > 0;
 
-            Singleton<InGameMenu>.Instance.TogglePauseUI(v);
-            Time.timeScale = v ? 0 : 1;
-            GamePaused = v;
+            Singleton<InGameMenu>.Instance.TogglePauseUI(pause);
+            Time.timeScale = pause ? 0 : 1;
+            GamePaused = pause;
 
-            if (v)
+            if (pause)
             {
                 Singleton<SoundManager>.Instance.OnGamePause();
             }
