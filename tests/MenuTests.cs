@@ -17,7 +17,7 @@ namespace Game.Tests
         void MainMenu(params int[] unlockedStars)
         {
             SaveStars(unlockedStars);
-            Engine.LoadScene(1);
+            Engine.LoadScene(SceneLoader.MainMenuIndex);
             Do("wait 0.1");
             Assert.Equal("MainMenu", Scene);
         }
@@ -57,7 +57,7 @@ namespace Game.Tests
             Assert.True(Find<ScreenFader>().GetComponent<Image>().color.a < 0.1f);
 
             PlayerPrefs.Open(file);
-            Engine.LoadScene(1);
+            Engine.LoadScene(SceneLoader.MainMenuIndex);
             Do("wait 0.1", "click Play", "wait 3");
             Assert.Equal("MainMenu", Scene);
             Assert.Contains("button Play Level", Show());

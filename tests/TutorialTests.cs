@@ -11,7 +11,7 @@ namespace Game.Tests
         [Fact]
         public void Tutorial_CrashesTwoCarsToTeach_ClearsTheWreck_ThenRunsAsALevel_AndLeadsToLevel1()
         {
-            Engine.LoadScene(1);
+            Engine.LoadScene(SceneLoader.MainMenuIndex);
             Do("wait 0.1", "click Play", "wait 1.2");
             Assert.Equal("Tutorial", Scene);
             Assert.False(GameManager.Instance.CanFail);

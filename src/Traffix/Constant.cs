@@ -92,7 +92,7 @@ namespace Traffix
         }
 
         /// <summary>
-        /// Indices passed to ScreenFader.ChangeFadeImage. LoadLevelSelectAsynced uses 1.
+        /// Indices passed to ScreenFader.ChangeFadeImage. LoadLevelSelectAsynced uses Purple.
         /// </summary>
         public class FadeImages
         {

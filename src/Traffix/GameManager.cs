@@ -686,7 +686,7 @@ namespace Traffix
             return SceneLoader.LoadSceneAsync(levelIndex);
         }
 
-        static void LoadAsynced(AsyncOperation op, int fadeImgIndex = 0)
+        static void LoadAsynced(AsyncOperation op, int fadeImgIndex = Constant.FadeImages.White)
         {
             // Resets time scale so loading and fades run even from the pause menu.
             Time.timeScale = 1f;
@@ -729,7 +729,7 @@ namespace Traffix
 
         public void LoadLevelSelectAsynced(bool selectCurrentLevel)
         {
-            LoadAsynced(LoadLevelSelect(), 1);
+            LoadAsynced(LoadLevelSelect(), Constant.FadeImages.Purple);
             if (selectCurrentLevel)
             {
                 MainMenu.LevelSelectScreen.SelectLevel(SceneLoader.CurrentSceneIndex);

@@ -28,7 +28,7 @@ namespace Traffix
 
 			GameHelper.Helper.ChangeUIColor(Loading, Color.white, FadeTime);
 
-			loadLevel = SceneManager.LoadSceneAsync(1);
+			loadLevel = SceneManager.LoadSceneAsync(SceneLoader.MainMenuIndex);
 			// Activation is held for WaitTime unless "UsingCloud" is saved as 0. A missing key
 			// also waits the full time.
 			loadLevel.allowSceneActivation = PlayerPrefs.HasKey("UsingCloud") && PlayerPrefs.GetInt("UsingCloud") == 0;
